@@ -15,6 +15,7 @@ namespace Data_Collection
         public Form1()
         {
             InitializeComponent();
+            MonoSerialEvents.Start(serialPort1);
         }
 
         private void button1_Click(object sender, EventArgs e)  // Close button

@@ -1,4 +1,4 @@
-using System.Reflection;
+using System.Linq;
 using System.Windows.Forms;
 using Xunit;
 
@@ -16,7 +16,7 @@ namespace Data_Collection.Tests
             var timer = new Timer { Interval = 200 };
             timer.Tick += (s, e) =>
             {
-                var form = Application.OpenForms["Form1"];
+                var form = Application.OpenForms.OfType<Form1>().LastOrDefault();
                 if (form == null) return;
                 timer.Stop();
                 title = form.Text;
