@@ -179,6 +179,7 @@ namespace Data_Collection
                 // This is the only place that enables Erase Memory. It happens as soon as the save
                 // dialog is confirmed, before the report is written.
                 button11.Enabled = true;
+                mod_16_alg = 0;
                 // modello_302 picks the voltage divider (48, 24 or 12) that elenco_righe_ne302 and
                 // GetDataTable_ENDBA apply.
                 if (elenco_eventi[3] == 'B' && elenco_eventi[4] == 'D')            // scrive le righe ENDBD
@@ -3516,7 +3517,7 @@ namespace Data_Collection
                     if ((posi_1 & 3) == 1) i = 4;
                     if ((posi_1 & 3) == 2) i = 3;
                     if ((posi_1 & 3) == 3) i = 2;
-                    if ((posi_1 & 8) == 0) i = i + 4;
+                    if ((posi_1 & 8) == 8) i = i + 4;
                     // i is at most 8 here, so adding 48 gives its single ASCII digit.
                     aa[1] = Convert.ToByte(i + 48);
                     fa.Write(aa, 0, 4);

@@ -94,6 +94,7 @@ namespace Data_Collection.Tests
         {
             var dialog = Get<SaveFileDialog>(form, "saveFileDialog1");
             var dialogForm = (Form)typeof(CommonDialog).GetField("form", Private).GetValue(dialog);
+            File.Delete(path);   // else the dialog asks whether to overwrite it
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
             timer.Tick += (s, e) =>
             {
@@ -111,10 +112,34 @@ namespace Data_Collection.Tests
         {
             using (var charger = new Charger(memory))
             using (var form = Connected(charger))
+                return SavePdf(form);
+        }
+
+        public static List<string> SavePdf(Form1 form)
+        {
+            string path = Path.Combine(Path.GetTempPath(), "report.pdf");
+            AnswerSaveDialog(form, Get<Button>(form, "button9"), path);
+            return PdfTexts(path);
+        }
+
+        // A log text as the charger sends it, for the decoders' rules: fields put at their positions.
+        public static string Put(int length, params (int at, string value)[] fields)
+        {
+            var text = new StringBuilder(new string(' ', length));
+            foreach (var (at, value) in fields)
+                text.Remove(at, value.Length).Insert(at, value);
+            return text.ToString();
+        }
+
+        // Runs a decoder on the text as if it had been downloaded; returns its table's rows.
+        public static System.Data.DataRowCollection Decode(string decoder, string text, int modello_302 = 24, int mod_16_alg = 0)
+        {
+            using (var form = new Form1())
             {
-                string path = Path.Combine(Path.GetTempPath(), memory + ".pdf");
-                AnswerSaveDialog(form, Get<Button>(form, "button9"), path);
-                return PdfTexts(path);
+                Get<TextBox>(form, "textBox1").Text = text;
+                typeof(Form1).GetField("modello_302", Private).SetValue(form, modello_302);
+                typeof(Form1).GetField("mod_16_alg", Private).SetValue(form, mod_16_alg);
+                return ((System.Data.DataTable)typeof(Form1).GetMethod(decoder, Private).Invoke(form, null)).Rows;
             }
         }
 
