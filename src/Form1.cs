@@ -2288,10 +2288,9 @@ namespace Data_Collection
                         char[] indice_c = new char[] { tempString[53 + 86 * w], tempString[54 + 86 * w], tempString[55 + 86 * w], tempString[56 + 86 * w], tempString[57 + 86 * w], tempString[58 + 86 * w], tempString[59 + 86 * w], tempString[60 + 86 * w] };
                         myDataRow["Date_disco"] = new string(indice_c);
                     }
-                    // Whether a discharge end is present is read from positions 62–63, the same
-                    // characters that are written below as its minutes. A value of 255 or 0 leaves
-                    // both discharge cells empty.
-                    int num_disco1 = ((tempString[62 + 86 * w] - '0') * 16) + (tempString[63 + 86 * w] - '0');
+                    // Whether a discharge end is present is read from its day characters at 68–69,
+                    // taken as base-16 digits. A value of 255 or 0 leaves both discharge cells empty.
+                    int num_disco1 = ((tempString[68 + 86 * w] - '0') * 16) + (tempString[69 + 86 * w] - '0');
                     if (num_disco1 == 255)
                     { num_disco1 = 0; }
                     if (num_disco1 > 0)
@@ -2655,7 +2654,7 @@ namespace Data_Collection
                         char[] indice_c = new char[] { tempString[53 + 86 * w], tempString[54 + 86 * w], tempString[55 + 86 * w], tempString[56 + 86 * w], tempString[57 + 86 * w], tempString[58 + 86 * w], tempString[59 + 86 * w], tempString[60 + 86 * w] };
                         myDataRow["Date_disco"] = new string(indice_c);
                     }
-                    int num_disco1 = ((tempString[62 + 86 * w] - '0') * 16) + (tempString[63 + 86 * w] - '0');
+                    int num_disco1 = ((tempString[68 + 86 * w] - '0') * 16) + (tempString[69 + 86 * w] - '0');
                     if (num_disco1 == 255)
                     { num_disco1 = 0; }
                     if (num_disco1 > 0)
