@@ -149,6 +149,7 @@ namespace Data_Collection.Tests
             var texts = new List<string>();
             for (int page = 1; page <= reader.NumberOfPages; page++)
             {
+                texts.Add("<page " + page + ">");
                 string content = Encoding.GetEncoding(1252).GetString(reader.GetPageContent(page));
                 foreach (Match m in Regex.Matches(content, @"\(((?:\\.|[^\\)])*)\)Tj"))
                     if (m.Groups[1].Value.Trim() != "") texts.Add(m.Groups[1].Value.Replace("\\(", "(").Replace("\\)", ")"));
