@@ -70,7 +70,7 @@ namespace Data_Collection.Tests
         }
 
         // Does the click and, as a user would, reads and closes the message box it shows.
-        public static string AnswerMessageBox(Action click, int ms = 15000)
+        public static string AnswerMessageBox(Action click)
         {
             string text = null;
             var timer = new System.Windows.Forms.Timer { Interval = 100 };
@@ -84,7 +84,7 @@ namespace Data_Collection.Tests
             };
             timer.Start();
             click();
-            WaitFor(() => text != null, ms);
+            WaitFor(() => text != null);
             timer.Stop();
             return text;
         }
@@ -132,13 +132,13 @@ namespace Data_Collection.Tests
         }
 
         // Runs a decoder on the text as if it had been downloaded; returns its table's rows.
-        public static System.Data.DataRowCollection Decode(string decoder, string text, int modello_302 = 24, int mod_16_alg = 0)
+        // modello_302 is 24, as button9_Click sets it for a BA log.
+        public static System.Data.DataRowCollection Decode(string decoder, string text)
         {
             using (var form = new Form1())
             {
                 Get<TextBox>(form, "textBox1").Text = text;
-                typeof(Form1).GetField("modello_302", Private).SetValue(form, modello_302);
-                typeof(Form1).GetField("mod_16_alg", Private).SetValue(form, mod_16_alg);
+                typeof(Form1).GetField("modello_302", Private).SetValue(form, 24);
                 return ((System.Data.DataTable)typeof(Form1).GetMethod(decoder, Private).Invoke(form, null)).Rows;
             }
         }
