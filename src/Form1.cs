@@ -16,6 +16,7 @@ namespace Data_Collection
         {
             InitializeComponent();
             MonoSerialEvents.Start(serialPort1);
+            serialPort1.Encoding = Encoding.GetEncoding(28591);   // Latin-1: bytes above 127 (the NE244 AE step flags) arrive as they are
         }
 
         private void button1_Click(object sender, EventArgs e)  // Close button

@@ -38,7 +38,7 @@ namespace Data_Collection.Tests
             Assert.Contains("FIRMWARE: 4210", texts);
             Assert.Contains("Total Charge Counter: 2", texts);
             Assert.Equal("02|09:45|14/05/26|1h 0m|0h 20m|0h 30m|O.K.|25.31|40.00|ALG4", Ui.Row(texts, "02", 10));
-            Assert.Equal("01|13:15|10/05/26|0h 45m|0h 10m|24.91|10.00|ALG3", Ui.Row(texts, "01", 8));
+            Assert.Equal("01|13:15|10/05/26|0h 45m|2h 30m|0h 10m|24.91|10.00|ALG3", Ui.Row(texts, "01", 9));
         }
 
         [Fact]
