@@ -43,9 +43,11 @@ namespace Data_Collection
             if (comboBox1.Text != "")
             {
                 serialPort1.PortName = comboBox1.Text;
-                // 57600 baud comes from the designer. Open throws if the port is missing or in
-                // use.
-                serialPort1.Open();                  // open serial port
+                // 57600 baud comes from the designer. A port that is missing or in use is reported,
+                // and the port stays closed.
+                try { serialPort1.Open(); }          // open serial port
+                catch (Exception ex) when (ex is IOException || ex is UnauthorizedAccessException)
+                { MessageBox.Show(ex.Message, "Serial Port FAIL  ", MessageBoxButtons.OK, MessageBoxIcon.Error); }
                 if (serialPort1.IsOpen)              // if port is open ...
                 {
                     label1.Text = comboBox1.Text + "  OPEN";  //Serial Port Open

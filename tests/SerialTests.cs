@@ -33,13 +33,18 @@ namespace Data_Collection.Tests
         }
 
         [Fact]
-        public void OpenPortWithNothingChosenAsksForAPort()
+        public void OpenPortWithNothingChosenOrAMissingPortSaysSo()
         {
             using (var form = new Form1())
             {
                 form.Show();
                 string message = Ui.AnswerMessageBox(() => Ui.Get<Button>(form, "button3").PerformClick());
                 Assert.Equal("Serial Port FAIL  : Choose Serial Port  ", message);
+                Ui.Get<ComboBox>(form, "comboBox1").Text = "/dev/ttyUSB8";
+                message = Ui.AnswerMessageBox(() => Ui.Get<Button>(form, "button3").PerformClick());
+                Assert.Equal("Serial Port FAIL  : No such file or directory", message);
+                Assert.Equal("", Ui.Get<Label>(form, "label1").Text);
+                Assert.False(Ui.Get<Button>(form, "button10").Enabled);
             }
         }
 
