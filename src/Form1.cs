@@ -1908,11 +1908,12 @@ namespace Data_Collection
                     if (tipo_ALG == 1) myDataRow["Type"] = "ALG3";
                     if (tipo_ALG == 0) myDataRow["Type"] = "ALG2";
                     // The three stored steps at 18–20, 22–24 and 26–28 fill Step_1 to Step_3 and
-                    // are always in 5-minute units here.
+                    // are always in 5-minute units here. A stored 255 means no Step_1, and is 255 * 5
+                    // once scaled.
                     int fase0_tempo1 = (((tempString[18 + 45 * w] - '0') * 100) + ((tempString[19 + 45 * w] - '0') * 10) + (tempString[20 + 45 * w] - '0')) * 5;
                     int fase1_tempo1 = (((tempString[22 + 45 * w] - '0') * 100) + ((tempString[23 + 45 * w] - '0') * 10) + (tempString[24 + 45 * w] - '0')) * 5;
                     int fase2_tempo1 = (((tempString[26 + 45 * w] - '0') * 100) + ((tempString[27 + 45 * w] - '0') * 10) + (tempString[28 + 45 * w] - '0')) * 5;
-                    if (fase0_tempo1 != 255)
+                    if (fase0_tempo1 != 255 * 5)
                     {
                         myDataRow["Step_1"] = (fase0_tempo1 / 60).ToString() + "h " + (fase0_tempo1 % 60).ToString() + "m ";
                     }
@@ -2096,18 +2097,19 @@ namespace Data_Collection
                     int fase1_tempo1 = (((tempString[22 + 45 * w] - '0') * 100) + ((tempString[23 + 45 * w] - '0') * 10) + (tempString[24 + 45 * w] - '0')) * multiply;
                     multiply = 1; if (fase1_tipo2 != 0) multiply = 5;
                     int fase2_tempo1 = (((tempString[26 + 45 * w] - '0') * 100) + ((tempString[27 + 45 * w] - '0') * 10) + (tempString[28 + 45 * w] - '0')) * multiply;
-                    if (fase0_tempo1 != 255)
+                    if (fase0_tempo1 != 255 * (fase0_tipo2 != 0 ? 5 : 1))
                     {
                         myDataRow["Step_1"] = (fase0_tempo1 / 60).ToString() + "h " + (fase0_tempo1 % 60).ToString() + "m ";
                     }
 
-                    // Step_2 and Step_3 are shown unless they equal 255, and always when the
-                    // charge completed.
-                    if ((fase1_tempo1 != 255) | ((stato & 64) == 64))
+                    // A stored 255 means no data, so each step is compared with 255 in its own units.
+                    // Step_2 and Step_3 are shown unless they hold it, and always when the charge
+                    // completed.
+                    if ((fase1_tempo1 != 255 * (fase1_tipo1 != 0 ? 5 : 1)) | ((stato & 64) == 64))
                     {
                         myDataRow["Step_2"] = (fase1_tempo1 / 60).ToString() + "h " + (fase1_tempo1 % 60).ToString() + "m ";
                     }
-                    if ((fase2_tempo1 != 255) | ((stato & 64) == 64))
+                    if ((fase2_tempo1 != 255 * (fase1_tipo2 != 0 ? 5 : 1)) | ((stato & 64) == 64))
                     {
                         myDataRow["Step_3"] = (fase2_tempo1 / 60).ToString() + "h " + (fase2_tempo1 % 60).ToString() + "m ";
                     }

@@ -27,7 +27,7 @@ namespace Data_Collection.Tests
             Assert.Contains("Total Charge Counter: 3", texts);
             Assert.Equal("03|08:30|15/03/26|1h 0m|0h 30m|0h 0m|O.K.|24.50|20.00|ALG1", Ui.Row(texts, "03", 10));
             Assert.Equal("02|22:10|12/03/26|2h 30m|22.86|10.00|ALG2|X", Ui.Row(texts, "02", 8));
-            Assert.Equal("01|07:05|10/03/26|0h 0m|0h 20m|23.68|5.00|ALG4|X", Ui.Row(texts, "01", 9));
+            Assert.Equal("01|07:05|10/03/26|4h 15m|0h 0m|0h 20m|23.68|5.00|ALG4|X", Ui.Row(texts, "01", 10));
         }
 
         [Fact]
