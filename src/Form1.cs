@@ -3435,12 +3435,12 @@ namespace Data_Collection
             saveFileDialog1.FileName = "Log" + "_" + DateTime.Now.ToString("_dd_MM_yy_HH_mm_ss");  // suggested file name
             if (this.saveFileDialog1.ShowDialog() == System.Windows.Forms.DialogResult.OK)      // shows the saveFileDialog...
             {
-                FileStream fa;
                 // Save (*.txt) is enabled only by SetText once END has arrived. CopyTo below needs
                 // END plus five more characters in the text.
                 int index = textBox1.Text.IndexOf("END");               // cerca posizione "END"
-                // FileMode.Create replaces any existing file with the chosen name.
-                fa = new FileStream(saveFileDialog1.FileName, System.IO.FileMode.Create);
+                // FileMode.Create replaces any existing file with the chosen name. The file is
+                // released when this block ends, also when a short log makes a read below throw.
+                using FileStream fa = new FileStream(saveFileDialog1.FileName, System.IO.FileMode.Create);
                 string filedata = DateTime.Now.ToString(@"dd/MM/yyyy HH:mm:ss");
                 // The file was just created empty, so both seeks leave the position at 0.
                 fa.Seek(0, System.IO.SeekOrigin.Begin);
