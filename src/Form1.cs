@@ -647,7 +647,9 @@ namespace Data_Collection
 
 
 
-            FileStream fs = new FileStream(saveFileDialog1.FileName, FileMode.Create);      // creates PDF file
+            // The file is released when this method ends, also when a trailer shorter than the
+            // reads below (up to END+50) makes one throw.
+            using FileStream fs = new FileStream(saveFileDialog1.FileName, FileMode.Create);      // creates PDF file
             Document document = new Document(iTextSharp.text.PageSize.A4.Rotate(), 10, 10, 35, 15);
             PdfWriter writer = PdfWriter.GetInstance(document, fs);
             PDFFooter footer = new PDFFooter();                 // Instatiate it.
@@ -891,7 +893,9 @@ namespace Data_Collection
             {
                 fw[i] = tempString[ind + 13 + i];
             }
-            FileStream fs = new FileStream(saveFileDialog1.FileName, FileMode.Create);      // creates PDF file
+            // The file is released when this method ends, also when a trailer shorter than the
+            // reads below (up to END+50) makes one throw.
+            using FileStream fs = new FileStream(saveFileDialog1.FileName, FileMode.Create);      // creates PDF file
             Document document = new Document(iTextSharp.text.PageSize.A4.Rotate(), 10, 10, 35, 15);
             PdfWriter writer = PdfWriter.GetInstance(document, fs);
             PDFFooter footer = new PDFFooter();                 // Instatiate it.
