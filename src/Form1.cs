@@ -1526,16 +1526,15 @@ namespace Data_Collection
                     // back to a case-insensitive match.
                     myDataRow["Start_Time"] = ora_in.ToString("D2") + ":" + min_in.ToString("D2");
 
-                    // The month tens are the low two bits of position 9, and bits 8 and 4 of that
+                    // The day tens are the low two bits of position 9, and bits 8 and 4 of that
                     // character are the step count nu_com. The character '9' (0x39) gives tens 1
                     // and nu_com 2.
-                    int mm_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
-                    // The day is the single digit at position 13, padded to two digits below.
-                    int dd_in = (tempString[13 + 45 * w] - '0');
+                    int dd_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
+                    // The month is the single digit at position 13, padded to two digits below.
+                    int mm_in = (tempString[13 + 45 * w] - '0');
                     int yy_in = (((tempString[15 + 45 * w] - '0') * 10) + tempString[16 + 45 * w] - '0');
                     int nu_com = (tempString[9 + 45 * w] & 12) >> 2;
-                    // This layout prints the start date month first.
-                    myDataRow["Start_Date"] = mm_in.ToString("D2") + "/" + dd_in.ToString("D2") + "/" + yy_in.ToString("D2");
+                    myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     // The profile is the low two bits of the status value at 34–36: 3 is ALG1, 2
                     // is ALG4, 1 is ALG3 and 0 is ALG2.
@@ -1691,11 +1690,11 @@ namespace Data_Collection
                     int min_in = (((tempString[3 + 45 * w] - '0') * 10) + tempString[4 + 45 * w] - '0');
                     myDataRow["Start_Time"] = ora_in.ToString("D2") + ":" + min_in.ToString("D2");
 
-                    int mm_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
-                    int dd_in = (tempString[13 + 45 * w] - '0');
+                    int dd_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
+                    int mm_in = (tempString[13 + 45 * w] - '0');
                     int yy_in = (((tempString[15 + 45 * w] - '0') * 10) + tempString[16 + 45 * w] - '0');
 
-                    // These are bits of the hour-tens character (6) and the month-tens character
+                    // These are bits of the hour-tens character (6) and the day-tens character
                     // (9). Bit 8 of position 6 scales step 0, bit 4 of position 6 step 1, bit 8 of
                     // position 9 step 2 and bit 4 of position 9 step 3, each to 5-minute units.
                     int fase0_tipo1 = (tempString[6 + 45 * w] & 8);
@@ -1703,7 +1702,7 @@ namespace Data_Collection
                     int fase1_tipo1 = (tempString[9 + 45 * w] & 8);
                     int fase1_tipo2 = (tempString[9 + 45 * w] & 4);
                     int fase0 = (tempString[12 + 45 * w]);
-                    myDataRow["Start_Date"] = mm_in.ToString("D2") + "/" + dd_in.ToString("D2") + "/" + yy_in.ToString("D2");
+                    myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     int tipo_ALG = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0')) & 3;
                     if (tipo_ALG == 3) myDataRow["Type"] = "ALG1"; if (tipo_ALG == 2) myDataRow["Type"] = "ALG4";
@@ -1893,9 +1892,9 @@ namespace Data_Collection
                     int min_in = (((tempString[3 + 45 * w] - '0') * 10) + tempString[4 + 45 * w] - '0');
                     myDataRow["Start_Time"] = ora_in.ToString("D2") + ":" + min_in.ToString("D2");
 
-                    int mm_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
-                    // The day tens use the low two bits of position 12.
-                    int dd_in = (((tempString[12 + 45 * w] & 3) * 10) + tempString[13 + 45 * w] - '0');
+                    int dd_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
+                    // The month tens use the low two bits of position 12.
+                    int mm_in = (((tempString[12 + 45 * w] & 3) * 10) + tempString[13 + 45 * w] - '0');
                     int yy_in = (((tempString[15 + 45 * w] - '0') * 10) + tempString[16 + 45 * w] - '0');
 
                     int fase0_tipo1 = (tempString[6 + 45 * w]);
@@ -1903,7 +1902,7 @@ namespace Data_Collection
                     int fase1_tipo1 = (tempString[9 + 45 * w]);
                     int fase1_tipo2 = (tempString[9 + 45 * w]);
                     int fase0 = (tempString[12 + 45 * w]);
-                    myDataRow["Start_Date"] = mm_in.ToString("D2") + "/" + dd_in.ToString("D2") + "/" + yy_in.ToString("D2");
+                    myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     int tipo_ALG = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0')) & 3;
                     int stato = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0'));
@@ -2072,8 +2071,8 @@ namespace Data_Collection
                     int min_in = (((tempString[3 + 45 * w] & 7) * 10) + (tempString[4 + 45 * w] - '0'));
                     myDataRow["Start_Time"] = ora_in.ToString("D2") + ":" + min_in.ToString("D2");
 
-                    int mm_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
-                    int dd_in = (((tempString[12 + 45 * w] & 1) * 10) + tempString[13 + 45 * w] - '0');
+                    int dd_in = (((tempString[9 + 45 * w] & 3) * 10) + tempString[10 + 45 * w] - '0');
+                    int mm_in = (((tempString[12 + 45 * w] & 1) * 10) + tempString[13 + 45 * w] - '0');
                     int yy_in = (((tempString[15 + 45 * w] - '0') * 10) + tempString[16 + 45 * w] - '0');
 
                     int fase0_tipo1 = (tempString[6 + 45 * w]);
@@ -2085,7 +2084,7 @@ namespace Data_Collection
                     int fase1_tipo1 = (tempString[9 + 45 * w]) & 128;
                     int fase1_tipo2 = (tempString[9 + 45 * w]) & 64;
                     int fase0 = (tempString[12 + 45 * w]);
-                    myDataRow["Start_Date"] = mm_in.ToString("D2") + "/" + dd_in.ToString("D2") + "/" + yy_in.ToString("D2");
+                    myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     int tipo_ALG = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0')) & 3;
                     int stato = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0'));
