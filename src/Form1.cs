@@ -1913,23 +1913,23 @@ namespace Data_Collection
                     // The three stored steps at 18–20, 22–24 and 26–28 fill Step_1 to Step_3 and
                     // are always in 5-minute units here. A stored 255 means no Step_1, and is 255 * 5
                     // once scaled.
-                    int fase0_tempo1 = (((tempString[18 + 45 * w] - '0') * 100) + ((tempString[19 + 45 * w] - '0') * 10) + (tempString[20 + 45 * w] - '0')) * 5;
-                    int fase1_tempo1 = (((tempString[22 + 45 * w] - '0') * 100) + ((tempString[23 + 45 * w] - '0') * 10) + (tempString[24 + 45 * w] - '0')) * 5;
-                    int fase2_tempo1 = (((tempString[26 + 45 * w] - '0') * 100) + ((tempString[27 + 45 * w] - '0') * 10) + (tempString[28 + 45 * w] - '0')) * 5;
-                    if (fase0_tempo1 != 255 * 5)
+                    int fase1_tempo1 = (((tempString[18 + 45 * w] - '0') * 100) + ((tempString[19 + 45 * w] - '0') * 10) + (tempString[20 + 45 * w] - '0')) * 5;
+                    int fase2_tempo1 = (((tempString[22 + 45 * w] - '0') * 100) + ((tempString[23 + 45 * w] - '0') * 10) + (tempString[24 + 45 * w] - '0')) * 5;
+                    int fase3_tempo1 = (((tempString[26 + 45 * w] - '0') * 100) + ((tempString[27 + 45 * w] - '0') * 10) + (tempString[28 + 45 * w] - '0')) * 5;
+                    if (fase1_tempo1 != 255 * 5)
                     {
-                        myDataRow["Step_1"] = (fase0_tempo1 / 60).ToString() + "h " + (fase0_tempo1 % 60).ToString() + "m ";
+                        myDataRow["Step_1"] = (fase1_tempo1 / 60).ToString() + "h " + (fase1_tempo1 % 60).ToString() + "m ";
                     }
 
                     // Step_2 is shown when it or the following step is nonzero, or when the charge
                     // completed. Step_3 is shown when it is nonzero or the charge completed.
-                    if ((fase1_tempo1 != 0) | (fase2_tempo1 != 0) | ((stato & 64) == 64))
+                    if ((fase2_tempo1 != 0) | (fase3_tempo1 != 0) | ((stato & 64) == 64))
                     {
-                        myDataRow["Step_2"] = (fase1_tempo1 / 60).ToString() + "h " + (fase1_tempo1 % 60).ToString() + "m ";
+                        myDataRow["Step_2"] = (fase2_tempo1 / 60).ToString() + "h " + (fase2_tempo1 % 60).ToString() + "m ";
                     }
-                    if ((fase2_tempo1 != 0) | ((stato & 64) == 64))
+                    if ((fase3_tempo1 != 0) | ((stato & 64) == 64))
                     {
-                        myDataRow["Step_3"] = (fase2_tempo1 / 60).ToString() + "h " + (fase2_tempo1 % 60).ToString() + "m ";
+                        myDataRow["Step_3"] = (fase3_tempo1 / 60).ToString() + "h " + (fase3_tempo1 % 60).ToString() + "m ";
                     }
                     myDataRow["Completed"] = ' ';
                     if ((stato & 64) == 64) myDataRow["Completed"] = "O.K.";
@@ -2095,26 +2095,26 @@ namespace Data_Collection
                     int multiply;
 
                     multiply = 1; if (fase0_tipo2 != 0) multiply = 5;
-                    int fase0_tempo1 = (((tempString[18 + 45 * w] - '0') * 100) + ((tempString[19 + 45 * w] - '0') * 10) + (tempString[20 + 45 * w] - '0')) * multiply;
+                    int fase1_tempo1 = (((tempString[18 + 45 * w] - '0') * 100) + ((tempString[19 + 45 * w] - '0') * 10) + (tempString[20 + 45 * w] - '0')) * multiply;
                     multiply = 1; if (fase1_tipo1 != 0) multiply = 5;
-                    int fase1_tempo1 = (((tempString[22 + 45 * w] - '0') * 100) + ((tempString[23 + 45 * w] - '0') * 10) + (tempString[24 + 45 * w] - '0')) * multiply;
+                    int fase2_tempo1 = (((tempString[22 + 45 * w] - '0') * 100) + ((tempString[23 + 45 * w] - '0') * 10) + (tempString[24 + 45 * w] - '0')) * multiply;
                     multiply = 1; if (fase1_tipo2 != 0) multiply = 5;
-                    int fase2_tempo1 = (((tempString[26 + 45 * w] - '0') * 100) + ((tempString[27 + 45 * w] - '0') * 10) + (tempString[28 + 45 * w] - '0')) * multiply;
-                    if (fase0_tempo1 != 255 * (fase0_tipo2 != 0 ? 5 : 1))
+                    int fase3_tempo1 = (((tempString[26 + 45 * w] - '0') * 100) + ((tempString[27 + 45 * w] - '0') * 10) + (tempString[28 + 45 * w] - '0')) * multiply;
+                    if (fase1_tempo1 != 255 * (fase0_tipo2 != 0 ? 5 : 1))
                     {
-                        myDataRow["Step_1"] = (fase0_tempo1 / 60).ToString() + "h " + (fase0_tempo1 % 60).ToString() + "m ";
+                        myDataRow["Step_1"] = (fase1_tempo1 / 60).ToString() + "h " + (fase1_tempo1 % 60).ToString() + "m ";
                     }
 
                     // A stored 255 means no data, so each step is compared with 255 in its own units.
                     // Step_2 and Step_3 are shown unless they hold it, and always when the charge
                     // completed.
-                    if ((fase1_tempo1 != 255 * (fase1_tipo1 != 0 ? 5 : 1)) | ((stato & 64) == 64))
+                    if ((fase2_tempo1 != 255 * (fase1_tipo1 != 0 ? 5 : 1)) | ((stato & 64) == 64))
                     {
-                        myDataRow["Step_2"] = (fase1_tempo1 / 60).ToString() + "h " + (fase1_tempo1 % 60).ToString() + "m ";
+                        myDataRow["Step_2"] = (fase2_tempo1 / 60).ToString() + "h " + (fase2_tempo1 % 60).ToString() + "m ";
                     }
-                    if ((fase2_tempo1 != 255 * (fase1_tipo2 != 0 ? 5 : 1)) | ((stato & 64) == 64))
+                    if ((fase3_tempo1 != 255 * (fase1_tipo2 != 0 ? 5 : 1)) | ((stato & 64) == 64))
                     {
-                        myDataRow["Step_3"] = (fase2_tempo1 / 60).ToString() + "h " + (fase2_tempo1 % 60).ToString() + "m ";
+                        myDataRow["Step_3"] = (fase3_tempo1 / 60).ToString() + "h " + (fase3_tempo1 % 60).ToString() + "m ";
                     }
                     myDataRow["Completed"] = ' ';
                     if ((stato & 64) == 64) myDataRow["Completed"] = "O.K.";
