@@ -261,11 +261,6 @@ namespace Data_Collection
             document.Add(p1);
             document.Add(new Phrase("               \r\n", bf12));
             document.Add(new Phrase("               \r\n", cf));
-            char[] modello = new char[16];
-            for (i = 0; i < 16; i++)
-            {
-                modello[i] = tempString[l - 19 + i];
-            }
             // modello_286 is set by button9_Click just before this call and chooses both the title
             // and the decoder below.
             if (modello_286 == 1)
@@ -1501,11 +1496,6 @@ namespace Data_Collection
             int num_oper = (tempString[l - 12] - '0') * 10000 + (tempString[l - 11] - '0') * 1000 + (tempString[l - 10] - '0') * 100 + (tempString[l - 9] - '0') * 10 + (tempString[l - 8] - '0');
             // At most 50 records are decoded.
             if (num_oper > 50) num_oper = 50;
-            char[] modello = new char[16];
-            for (int i = 0; i < 16; i++)
-            {
-                modello[i] = tempString[l - 18 + i];
-            }
             // Each record is 45 characters long, so field k of record w is tempString[k + 45w].
             for (int w = 0; w < num_oper; w++)
             {
@@ -1672,11 +1662,6 @@ namespace Data_Collection
 
             int num_oper = (tempString[l - 12] - '0') * 10000 + (tempString[l - 11] - '0') * 1000 + (tempString[l - 10] - '0') * 100 + (tempString[l - 9] - '0') * 10 + (tempString[l - 8] - '0');
             if (num_oper > 50) num_oper = 50;
-            char[] modello = new char[16];
-            for (int i = 0; i < 16; i++)
-            {
-                modello[i] = tempString[l - 18 + i];
-            }
             for (int w = 0; w < num_oper; w++)
             {
                 try
@@ -1701,7 +1686,6 @@ namespace Data_Collection
                     int fase0_tipo2 = (tempString[6 + 45 * w] & 4);
                     int fase1_tipo1 = (tempString[9 + 45 * w] & 8);
                     int fase1_tipo2 = (tempString[9 + 45 * w] & 4);
-                    int fase0 = (tempString[12 + 45 * w]);
                     myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     int tipo_ALG = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0')) & 3;
@@ -1897,11 +1881,6 @@ namespace Data_Collection
                     int mm_in = (((tempString[12 + 45 * w] & 3) * 10) + tempString[13 + 45 * w] - '0');
                     int yy_in = (((tempString[15 + 45 * w] - '0') * 10) + tempString[16 + 45 * w] - '0');
 
-                    int fase0_tipo1 = (tempString[6 + 45 * w]);
-                    int fase0_tipo2 = (tempString[6 + 45 * w]);
-                    int fase1_tipo1 = (tempString[9 + 45 * w]);
-                    int fase1_tipo2 = (tempString[9 + 45 * w]);
-                    int fase0 = (tempString[12 + 45 * w]);
                     myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     int tipo_ALG = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0')) & 3;
@@ -2075,7 +2054,6 @@ namespace Data_Collection
                     int mm_in = (((tempString[12 + 45 * w] & 1) * 10) + tempString[13 + 45 * w] - '0');
                     int yy_in = (((tempString[15 + 45 * w] - '0') * 10) + tempString[16 + 45 * w] - '0');
 
-                    int fase0_tipo1 = (tempString[6 + 45 * w]);
                     // Bits 64 and 128 lie above the ASCII digit range, so a tens character that
                     // carries them is not a digit, and only its low bits give the value. Bit 64 of
                     // position 6 scales Step_1, bit 128 of position 9 scales Step_2 and bit 64 of
@@ -2083,7 +2061,6 @@ namespace Data_Collection
                     int fase0_tipo2 = (tempString[6 + 45 * w]) & 64;
                     int fase1_tipo1 = (tempString[9 + 45 * w]) & 128;
                     int fase1_tipo2 = (tempString[9 + 45 * w]) & 64;
-                    int fase0 = (tempString[12 + 45 * w]);
                     myDataRow["Start_Date"] = dd_in.ToString("D2") + "/" + mm_in.ToString("D2") + "/" + yy_in.ToString("D2");
 
                     int tipo_ALG = (((tempString[34 + 45 * w] - '0') * 100) + ((tempString[35 + 45 * w] - '0') * 10) + (tempString[36 + 45 * w] - '0')) & 3;
