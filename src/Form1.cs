@@ -251,10 +251,8 @@ namespace Data_Collection
             PDFFooter_1 footer = new PDFFooter_1();                 // Instatiate it.
             writer.PageEvent = footer;
             document.Open();
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
             iTextSharp.text.Font cf = iTextSharp.text.FontFactory.GetFont("Arial", 10, BaseColor.BLACK);
             iTextSharp.text.Font bf12 = iTextSharp.text.FontFactory.GetFont("Arial", 16, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
 
             Paragraph p1 = new Paragraph("Data Collection Vers.3.06", FontFactory.GetFont("Arial", 36, iTextSharp.text.Font.BOLDITALIC, BaseColor.BLACK));
             p1.Alignment = Element.ALIGN_CENTER;
@@ -443,10 +441,8 @@ namespace Data_Collection
             PDFFooter_1 footer = new PDFFooter_1();                 // Instatiate it.
             writer.PageEvent = footer;
             document.Open();
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
             iTextSharp.text.Font cf = iTextSharp.text.FontFactory.GetFont("Arial", 10, BaseColor.BLACK);
             iTextSharp.text.Font bf12 = iTextSharp.text.FontFactory.GetFont("Arial", 16, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
 
             Paragraph p1 = new Paragraph("Data Collection Vers.3.06", FontFactory.GetFont("Arial", 36, iTextSharp.text.Font.BOLDITALIC, BaseColor.BLACK));
             p1.Alignment = Element.ALIGN_CENTER;
@@ -650,10 +646,8 @@ namespace Data_Collection
             PDFFooter footer = new PDFFooter();                 // Instatiate it.
             writer.PageEvent = footer;
             document.Open();
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
             iTextSharp.text.Font cf = iTextSharp.text.FontFactory.GetFont("Arial", 10, BaseColor.BLACK);
             iTextSharp.text.Font bf12 = iTextSharp.text.FontFactory.GetFont("Arial", 16, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
 
             document.AddAuthor("Mario Rossi");
             document.AddCreator("Data ");
@@ -896,10 +890,8 @@ namespace Data_Collection
             PDFFooter footer = new PDFFooter();                 // Instatiate it.
             writer.PageEvent = footer;
             document.Open();
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
             iTextSharp.text.Font cf = iTextSharp.text.FontFactory.GetFont("Arial", 10, BaseColor.BLACK);
             iTextSharp.text.Font bf12 = iTextSharp.text.FontFactory.GetFont("Arial", 16, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
 
             document.AddAuthor("Mario Rossi");
             document.AddCreator("Data ");
@@ -1155,11 +1147,8 @@ namespace Data_Collection
             PDFFooter footer = new PDFFooter();                 // Instatiate it.
             writer.PageEvent = footer;
             document.Open();
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
             iTextSharp.text.Font fi8 = iTextSharp.text.FontFactory.GetFont("Arial", 8, BaseColor.BLACK);
             iTextSharp.text.Font cf = iTextSharp.text.FontFactory.GetFont("Arial", 10, BaseColor.BLACK);
-            iTextSharp.text.FontFactory.GetFont("Arial", 16, iTextSharp.text.Font.BOLD, BaseColor.BLACK);
-            FontFactory.GetFont("Arial", 12, BaseColor.BLACK);
 
             document.AddAuthor("Mario Rossi");
             document.AddCreator("Data ");
