@@ -677,7 +677,7 @@ namespace Data_Collection
             document.Add(new Phrase(new Chunk("Total Overdischarge Counter: " + mem_pos_1.ToString(), cf)));
             // The completed-charge counter is at ENDAG+19 to ENDAG+23.
             int cont_ok = (tempString[ind + 19] - '0') * 10000 + (tempString[ind + 20] - '0') * 1000 + (tempString[ind + 21] - '0') * 100 + (tempString[ind + 22] - '0') * 10 + (tempString[ind + 23] - '0');
-            decimal ab_ok = (decimal)((tempString[ind + 48] - '0') * 100 + (tempString[ind + 49] - '0') * 10 + (tempString[ind + 50] - '0'));
+            decimal ab_ok = (tempString[ind + 48] - '0') * 100 + (tempString[ind + 49] - '0') * 10 + (tempString[ind + 50] - '0');
             // The raw voltages at ENDAG+48 to +50 and ENDAG+43 to +45 use the same 1316/16116
             // scale as the record table, so 255 gives about 20.82, shown with two decimals.
             ab_ok = (ab_ok * 1316) / 16116;
@@ -691,7 +691,7 @@ namespace Data_Collection
             document.Add(new Paragraph("Total Alarm Overtemperature Counter: " + cont_t.ToString(), cf));
             int cont_nc = (tempString[ind + 38] - '0') * 100 + (tempString[ind + 39] - '0') * 10 + (tempString[ind + 40] - '0');
             document.Add(new Paragraph("Total Alarm Timeout Counter: " + cont_nc.ToString(), cf));
-            decimal ab = (decimal)((tempString[ind + 43] - '0') * 100 + (tempString[ind + 44] - '0') * 10 + (tempString[ind + 45] - '0'));
+            decimal ab = (tempString[ind + 43] - '0') * 100 + (tempString[ind + 44] - '0') * 10 + (tempString[ind + 45] - '0');
             ab = (ab * 1316) / 16116;
             document.Add(new Paragraph("Smallest battery voltage before Start: " + ab.ToString("N") + "Volt", cf));
             document.Add(new Phrase("", cf));
@@ -931,7 +931,7 @@ namespace Data_Collection
             document.Add(new Phrase("                                                                    ", cf));
             document.Add(new Phrase(new Chunk("Total Overdischarge Counter: " + mem_pos_1.ToString(), cf)));
             int cont_ok = (tempString[ind + 19] - '0') * 10000 + (tempString[ind + 20] - '0') * 1000 + (tempString[ind + 21] - '0') * 100 + (tempString[ind + 22] - '0') * 10 + (tempString[ind + 23] - '0');
-            decimal ab_ok = (decimal)((tempString[ind + 48] - '0') * 100 + (tempString[ind + 49] - '0') * 10 + (tempString[ind + 50] - '0'));
+            decimal ab_ok = (tempString[ind + 48] - '0') * 100 + (tempString[ind + 49] - '0') * 10 + (tempString[ind + 50] - '0');
             // This report scales by 966/6851, so raw 255 gives about 35.96.
             ab_ok = (ab_ok * 966) / 6851;
             document.Add(new Phrase("\r\n", cf));
@@ -943,7 +943,7 @@ namespace Data_Collection
             document.Add(new Paragraph("Total Alarm Overtemperature Counter: " + cont_t.ToString(), cf));
             int cont_nc = (tempString[ind + 38] - '0') * 100 + (tempString[ind + 39] - '0') * 10 + (tempString[ind + 40] - '0');
             document.Add(new Paragraph("Total Alarm Timeout Counter: " + cont_nc.ToString(), cf));
-            decimal ab = (decimal)((tempString[ind + 43] - '0') * 100 + (tempString[ind + 44] - '0') * 10 + (tempString[ind + 45] - '0'));
+            decimal ab = (tempString[ind + 43] - '0') * 100 + (tempString[ind + 44] - '0') * 10 + (tempString[ind + 45] - '0');
             ab = (ab * 966) / 6851;
             document.Add(new Paragraph("Smallest battery voltage before Start: " + ab.ToString("N") + "Volt", cf));
             document.Add(new Phrase("", cf));
@@ -1178,11 +1178,11 @@ namespace Data_Collection
             document.Add(new Phrase("\r\n", cf));
             // The completed-charge counter is at END+21 to END+25.
             int cont_ok = (tempString[ind + 21] - '0') * 10000 + (tempString[ind + 22] - '0') * 1000 + (tempString[ind + 23] - '0') * 100 + (tempString[ind + 24] - '0') * 10 + (tempString[ind + 25] - '0');
-            decimal ab_ok = (decimal)((tempString[ind + 49] - '0') * 100 + (tempString[ind + 50] - '0') * 10 + (tempString[ind + 51] - '0'));
+            decimal ab_ok = (tempString[ind + 49] - '0') * 100 + (tempString[ind + 50] - '0') * 10 + (tempString[ind + 51] - '0');
             if (modello_302 == 48)
             {
                 ind = ind - 4;
-                ab_ok = (decimal)((tempString[ind + 49] - '0') * 100 + (tempString[ind + 50] - '0') * 10 + (tempString[ind + 51] - '0'));
+                ab_ok = (tempString[ind + 49] - '0') * 100 + (tempString[ind + 50] - '0') * 10 + (tempString[ind + 51] - '0');
                 // With the 48 setting, raw 255 gives 255*1000/3548 ≈ 71.87.
                 ab_ok = (ab_ok * 1000) / 3548;
                 ind = ind + 4;
@@ -1211,7 +1211,7 @@ namespace Data_Collection
             document.Add(new Phrase("\r\n", cf));
             // The voltage before start is at END+45 to END+47 and is scaled by the same divider as
             // above.
-            decimal ab = (decimal)((tempString[ind + 45] - '0') * 100 + (tempString[ind + 46] - '0') * 10 + (tempString[ind + 47] - '0'));
+            decimal ab = (tempString[ind + 45] - '0') * 100 + (tempString[ind + 46] - '0') * 10 + (tempString[ind + 47] - '0');
             if (modello_302 == 48)
             {
                 ab = (ab * 1000) / 3548;
