@@ -286,7 +286,7 @@ namespace Data_Collection
             // The relative widths sum to 113, so Index gets 5/113 of 820, about 36 pt. There must
             // be exactly 16 widths to match the header cells and DataTable columns.
             table.SetWidths(new int[16] { 5, 7, 11, 9, 9, 9, 9, 6, 9, 11, 8, 4, 4, 4, 4, 4 });
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
             DataTable dt = new DataTable();
 
 
@@ -488,7 +488,7 @@ namespace Data_Collection
             table.TotalWidth = 820;     //820 area stampabile DX OR 560 for portrait
             table.LockedWidth = true;
             table.SetWidths(new int[15] { 5, 7, 11, 9, 9, 9, 6, 9, 11, 8, 4, 4, 4, 4, 4 });
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
             DataTable dt;
 
 
@@ -702,7 +702,7 @@ namespace Data_Collection
             table.TotalWidth = 820;     //820 area stampabile DX OR 560 for portrait
             table.LockedWidth = true;
             table.SetWidths(new int[24] { 5, 16, 7, 11, 8, 8, 8, 8, 6, 9, 11, 8, 4, 4, 4, 4, 4, 7, 11, 2, 7, 11, 16, 8 });
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
             DataTable dt = GetDataTable_ENDAG();
             document.NewPage();
 
@@ -951,7 +951,7 @@ namespace Data_Collection
             table.TotalWidth = 820;     //820 area stampabile DX OR 560 for portrait
             table.LockedWidth = true;
             table.SetWidths(new int[24] { 5, 16, 7, 11, 8, 8, 8, 8, 6, 9, 11, 8, 4, 4, 4, 4, 4, 7, 11, 2, 7, 11, 16, 8 });
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
             DataTable dt = GetDataTable_ENDAD();
             document.NewPage();
 
@@ -1236,7 +1236,7 @@ namespace Data_Collection
             table.LockedWidth = true;
             // The widths sum to 195, so Last period gets 18/195 of 820, about 76 pt.
             table.SetWidths(new int[27] { 5, 18, 8, 12, 4, 9, 7, 7, 7, 7, 4, 11, 4, 4, 4, 4, 4, 4, 6, 8, 12, 2, 8, 12, 12, 8, 4 });
-            table.HorizontalAlignment = 0;
+            table.HorizontalAlignment = Element.ALIGN_LEFT;
             DataTable dt = GetDataTable_ENDBA();
             document.NewPage();
 

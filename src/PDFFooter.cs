@@ -13,7 +13,7 @@ namespace Data_Collection
         // Writes the column heading row at the top of every page after the first
         public override void OnStartPage(PdfWriter writer, Document document)
         {
-            Font normal = FontFactory.GetFont("Arial", 16, 1, BaseColor.BLACK);
+            Font normal = FontFactory.GetFont("Arial", 16, Font.BOLD, BaseColor.BLACK);
 
             base.OnStartPage(writer, document);
             
@@ -26,7 +26,7 @@ namespace Data_Collection
             // column is a thin gap between the two headings.
             table2.SetWidths(new int[] { 151, 2, 45 });
 
-            table2.HorizontalAlignment = 0;
+            table2.HorizontalAlignment = Element.ALIGN_LEFT;
 
             // Page one gets no heading row; only later pages carry it.
             if (writer.PageNumber > 1)
@@ -38,7 +38,7 @@ namespace Data_Collection
                 //Spacer
                 PdfPCell HeadingSpace = new PdfPCell(new Phrase(new Chunk("", normal)));
                 HeadingSpace.HorizontalAlignment = PdfPCell.ALIGN_CENTER;
-                HeadingSpace.Border = 0;
+                HeadingSpace.Border = PdfPCell.NO_BORDER;
                 table2.AddCell(HeadingSpace);
 
                 PdfPCell HeadingDischarge = new PdfPCell(new Phrase(new Chunk("DISCHARGE", normal)));
@@ -64,7 +64,7 @@ namespace Data_Collection
             footerTbl.TotalWidth = 800;
 
             PdfPCell cell = new PdfPCell(new Phrase("Example Company Srl, Via Esempio, 1 - 00000 Sample Town (XX) - ITALY - Tel. +39 0000 00 00 00 - Fax +39 0000 00 00 01"));
-            cell.Border = 0;
+            cell.Border = PdfPCell.NO_BORDER;
             cell.HorizontalAlignment = Element.ALIGN_CENTER;
             footerTbl.AddCell(cell);
 
