@@ -2945,14 +2945,14 @@ namespace Data_Collection
             {
                 tempString[i] = textBox1.Text[i + 5];
             }
-            char[] fw = new char[5];
+            char[] num_oper_digits = new char[5];
             for (int i = 0; i < 5; i++)
             {
-                // tempString[index + 3] is text position END+8, so fw is the five-digit record
-                // count that the txt export and the PDF counter also read.
-                fw[i] = tempString[index + 3 + i];
+                // tempString[index + 3] is text position END+8, so num_oper_digits holds the
+                // five-digit record count that the txt export and the PDF counter also read.
+                num_oper_digits[i] = tempString[index + 3 + i];
             }
-            int num_oper = (fw[0] - '0') * 10000 + (fw[1] - '0') * 1000 + (fw[2] - '0') * 100 + (fw[3] - '0') * 10 + (fw[4] - '0');
+            int num_oper = (num_oper_digits[0] - '0') * 10000 + (num_oper_digits[1] - '0') * 1000 + (num_oper_digits[2] - '0') * 100 + (num_oper_digits[3] - '0') * 10 + (num_oper_digits[4] - '0');
             // At most 280 records are decoded, however large the stored count is.
             if (num_oper > 280) num_oper = 280;
             // Record w starts at tempString 99w, and the same field of record w+1 is 99 characters
@@ -3497,17 +3497,17 @@ namespace Data_Collection
 
                     byte[] writeColon1 = new byte[] { 0x00, 0x00, 0x2e, 0x00, 0x00, 0x56, 0x2c };
                     textBox1.Text.CopyTo(43 + w * 99, stringche1, 0, 3);
-                    int tempo_1 = (stringche1[0] & 15) * 100 + (stringche1[1] & 15) * 10 + (stringche1[2] & 15);
+                    int v_bat = (stringche1[0] & 15) * 100 + (stringche1[1] & 15) * 10 + (stringche1[2] & 15);
                     // The raw reading at record positions 38–40 is scaled to hundredths with
                     // 966/6851, so raw 355 gives 5005, written 50.05V. The four digit slots hold 0
                     // to 9999, so a raw value above 709 no longer fits (710 gives 10011).
-                    tempo_1 = (tempo_1 * 96600) / 6851;
+                    v_bat = (v_bat * 96600) / 6851;
                     // Thousands and hundreds go before the point, tens and units after it. Bytes
                     // 2, 5 and 6 of writeColon1 keep the point, the V and the comma.
-                    writeColon1[0] = Convert.ToByte(tempo_1 / 1000 + 48);
-                    writeColon1[1] = Convert.ToByte((tempo_1 / 100) % 10 + 48);
-                    writeColon1[3] = Convert.ToByte((tempo_1 / 10) % 10 + 48);
-                    writeColon1[4] = Convert.ToByte(tempo_1 % 10 + 48);
+                    writeColon1[0] = Convert.ToByte(v_bat / 1000 + 48);
+                    writeColon1[1] = Convert.ToByte((v_bat / 100) % 10 + 48);
+                    writeColon1[3] = Convert.ToByte((v_bat / 10) % 10 + 48);
+                    writeColon1[4] = Convert.ToByte(v_bat % 10 + 48);
                     fa.Write(writeColon1, 0, 7);
 
                     byte[] writeColon2 = new byte[] { 0x00, 0x00, 0x3a, 0x00, 0x00, 0x2c };
@@ -3582,12 +3582,12 @@ namespace Data_Collection
                     // is written 012.34A, the value GetDataTable_ENDBA shows as 12.34. Five digits
                     // hold up to 999.99.
                     textBox1.Text.CopyTo(55 + w * 99, stringche1, 0, 5);
-                    int tempo_3 = (stringche1[0] & 15) * 10000 + (stringche1[1] & 15) * 1000 + (stringche1[2] & 15) * 100 + (stringche1[3] & 15) * 10 + (stringche1[4] & 15);
-                    writeColon3[0] = Convert.ToByte(tempo_3 / 10000 + 48);
-                    writeColon3[1] = Convert.ToByte((tempo_3 / 1000) % 10 + 48);
-                    writeColon3[2] = Convert.ToByte((tempo_3 / 100) % 10 + 48);
-                    writeColon3[4] = Convert.ToByte((tempo_3 / 10) % 10 + 48);
-                    writeColon3[5] = Convert.ToByte((tempo_3 % 10) + 48);
+                    int i_tem = (stringche1[0] & 15) * 10000 + (stringche1[1] & 15) * 1000 + (stringche1[2] & 15) * 100 + (stringche1[3] & 15) * 10 + (stringche1[4] & 15);
+                    writeColon3[0] = Convert.ToByte(i_tem / 10000 + 48);
+                    writeColon3[1] = Convert.ToByte((i_tem / 1000) % 10 + 48);
+                    writeColon3[2] = Convert.ToByte((i_tem / 100) % 10 + 48);
+                    writeColon3[4] = Convert.ToByte((i_tem / 10) % 10 + 48);
+                    writeColon3[5] = Convert.ToByte((i_tem % 10) + 48);
                     fa.Write(writeColon3, 0, 8);
 
                     // Status bits 4, 8, 16, 2, 1 and 128 fill the six flag columns C12 to C17, in
