@@ -287,7 +287,7 @@ namespace Data_Collection
             // be exactly 16 widths to match the header cells and DataTable columns.
             table.SetWidths(new int[16] { 5, 7, 11, 9, 9, 9, 9, 6, 9, 11, 8, 4, 4, 4, 4, 4 });
             table.HorizontalAlignment = Element.ALIGN_LEFT;
-            DataTable dt = new DataTable();
+            DataTable dt;
 
 
             if (modello_286 == 0)
